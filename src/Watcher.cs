@@ -38,12 +38,12 @@ public partial class Watcher
         }
     }
 
-    private static void OnCreated(object __unnamed000, FileSystemEventArgs e)
+    private static void OnCreated(object sender, FileSystemEventArgs e)
     {
         CheckFile(e.Name, e.FullPath);
     }
 
-    private static void OnRenamed(object __unnamed000, RenamedEventArgs e)
+    private static void OnRenamed(object sender, RenamedEventArgs e)
     {
         CheckFile(e.Name, e.FullPath);
     }
