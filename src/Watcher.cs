@@ -56,7 +56,7 @@ public partial class Watcher
     {
         int result;
         uint attributes = Watcher.GetFileAttributesA(szPath);
-        if (attributes != 4294967295u && (attributes & 16u) == 0u)
+        if (attributes != uint.MaxValue && (attributes & (uint)FileAttributes.Directory) == 0u)
         {
             result = 1;
         }
