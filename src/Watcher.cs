@@ -51,7 +51,6 @@ public partial class Watcher
     [DllImport("kernel32", CharSet = CharSet.Ansi)]
     private unsafe static extern uint GetFileAttributesA(sbyte* lpFileName);
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private static unsafe bool FileExists(sbyte* szPath)
     {
         int result;
